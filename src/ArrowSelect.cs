@@ -124,5 +124,6 @@ public class ArrowSelect : MonoBehaviour
 
     public void Play()
     {
+        Exit();
     }
 }

@@ -166,9 +166,8 @@ public class LevelSelector : MonoBehaviour {
             levelsArray[selectedLvl + 1] = AVAILABLE;
             levels.GetChild(selectedLvl + 1).GetComponent<Image>().sprite = flagSprites[AVAILABLE];
             SetFlagInteractable(selectedLvl + 1);
-            // Progress is saved only inside this branch.
-            PlayerPrefsX.SetIntArray("levels", levelsArray);
         }
+        PlayerPrefsX.SetIntArray("levels", levelsArray);
     }
 
     /// <summary>

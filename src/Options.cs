@@ -35,7 +35,9 @@ public class Options : MonoBehaviour {
 		// Volume is applied first and then overridden to zero when the saved mute flag is set, so
 		// muting wins over the stored level.
 		AudioListener.volume = PlayerPrefs.GetFloat("vol",0.5f);
-		if(PlayerPrefsX.GetBool("mute"))
+		volume.value = AudioListener.volume;
+		isMuted = PlayerPrefsX.GetBool("mute");
+		if(isMuted)
 		{
 			muteBtn.sprite = mute_on;
 			AudioListener.volume = 0f;
@@ -53,8 +55,6 @@ public class Options : MonoBehaviour {
 
 	public void  MuteSound ()
 	{
-		// isMuted is static and never read from prefs here, so it starts false each session even
-		// when the saved mute flag is true.
 		if (!isMuted)
 		{
 			muteBtn.sprite = mute_on;
@@ -64,7 +64,7 @@ public class Options : MonoBehaviour {
 		else
 		{
 			muteBtn.sprite = mute_off;
-			// Unmuting restores the slider value, not the saved "vol" value.
+			// Unmuting restores the slider value, which Start set to the saved "vol" value.
 			AudioListener.volume = volume.value;
 			volume.interactable = true;
 		}
