@@ -165,7 +165,7 @@ public class Player
         Toggle toggle = go.GetComponent<Toggle>();
         if (toggle != null) parts.Add((toggle.isOn ? "on" : "off") + (Refusal(go, toggle) == null ? "" : " (locked)"));
         Slider slider = go.GetComponent<Slider>();
-        if (slider != null) parts.Add(string.Format("{0:0.##}/{1:0.##}", slider.value, slider.maxValue));
+        if (slider != null) parts.Add(string.Format("{0:0.##}/{1:0.##}", slider.value, slider.maxValue) + (Refusal(go, slider) == null ? "" : " (locked)"));
         if (!OnCanvas(go.transform))
         {
             Vector3 p = go.transform.position;

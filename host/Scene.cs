@@ -311,6 +311,7 @@ public static class Scene
         arrowSelect.buttons = System.Enum.GetNames(typeof(LevelUp.ArrowType)).Select(n => Button(gm.arrowSelectpanel, n)).ToArray();
         arrowSelect.toggles = Enumerable.Range(0, 6).Select(i => New("T" + i, gm.arrowSelectpanel).AddComponent<Toggle>()).ToArray();
         arrowSelect.play = Button(gm.arrowSelectpanel, "Play", arrowSelect, "Play");
+        arrowSelect.play.interactable = false;
         Button(gm.arrowSelectpanel, "Exit", arrowSelect, "Exit");
 
         GameObject castleObject = New("Castle", null, 8, -0.5f);
