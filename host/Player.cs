@@ -84,6 +84,7 @@ public class Player
         if (refusal != null) return "refused: " + refusal;
         EventSystem.current.currentSelectedGameObject = go;
         act(control);
+        Wait(Frame);
         return "ok";
     }
 
