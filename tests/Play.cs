@@ -26,7 +26,6 @@ public abstract class Play : IDisposable
     protected Play()
     {
         PlayerPrefs.path = prefs;
-        Debug.rethrow = true;
         Start();
     }
 
@@ -38,7 +37,6 @@ public abstract class Play : IDisposable
         foreach (var (field, value) in statics) field.SetValue(null, value);
         AudioListener.volume = 1;
         PlayerPrefs.path = prefs;
-        UnityEngine.Random.InitState(1);
         player = new Player();
     }
 

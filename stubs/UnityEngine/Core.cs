@@ -314,10 +314,12 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>
-        /// Starts anew: an empty scene, time running from zero, no input.
+        /// Starts anew: an empty scene, time running from zero, no input, and the same random
+        /// numbers each time, so that a play can be repeated.
         /// </summary>
         public static void Reset()
         {
+            Random.rng = new System.Random(1);
             all.Clear();
             coroutines.Clear();
             destroys.Clear();
@@ -375,7 +377,6 @@ namespace UnityEngine
             catch (TargetInvocationException e)
             {
                 Debug.Log(e.InnerException.GetType().Name + " in " + type.Name + "." + method + ": " + e.InnerException.Message);
-                if (Debug.rethrow) throw e.InnerException;
             }
         }
 

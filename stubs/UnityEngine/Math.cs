@@ -116,12 +116,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        internal static System.Random rng = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            rng = new System.Random(seed);
-        }
+        internal static System.Random rng;
 
         public static float Range(float min, float max)
         {

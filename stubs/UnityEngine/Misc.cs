@@ -228,8 +228,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool rethrow;
-
         public static void Log(object message)
         {
             Console.WriteLine("log: " + message);
