@@ -309,7 +309,7 @@ namespace UnityEngine
         public static List<GameObject> all = new List<GameObject>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static List<(Object obj, float at)> destroys = new List<(Object, float)>();
-        public static int frame;
+        internal static int frame;
         static float fixedTime;
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
@@ -360,7 +360,7 @@ namespace UnityEngine
         /// <summary>
         /// Calls a message by name on a component, private methods too, if it has one.
         /// </summary>
-        public static void Call(Component c, string method, object arg = null)
+        internal static void Call(Component c, string method, object arg = null)
         {
             Type type = c.GetType();
             if (!methods.TryGetValue((type, method), out MethodInfo m))
@@ -383,7 +383,7 @@ namespace UnityEngine
         /// <summary>
         /// Sends a message to every script on an object, as SendMessage does.
         /// </summary>
-        public static void Send(GameObject g, string method, object arg)
+        internal static void Send(GameObject g, string method, object arg)
         {
             foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().ToList()) Call(b, method, arg);
         }
