@@ -126,7 +126,7 @@ public static class Scene
         Body(go, 0);
         Box(go, 1, 2.2f, false);
         go.AddComponent<AudioSource>().clip = Audio("enemy_hit");
-        go.AddComponent<SpriteRenderer>().sprite = Sprite(name);
+        go.AddComponent<SpriteRenderer>();
         if (explosion != null) go.AddComponent<Bomber>().explosion = explosion;
         return enemy;
     }

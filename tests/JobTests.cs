@@ -80,7 +80,8 @@ public class JobTests : Play
         EnemySpawner spawner = UnityEngine.Object.FindObjectOfType<EnemySpawner>();
         Assert.False(spawner.spawn);
         PlaceArcher("Spot3");
-        Assert.Equal(new Vector3(7.9f, 1.8f, 0).ToString(), player.Find("Castle/Archer(Clone)").transform.position.ToString());
+        Vector3 archer = player.Find("Castle/Archer(Clone)").transform.position;
+        Assert.Equal((7.9f, 1.8f), ((float)System.Math.Round(archer.x, 2), (float)System.Math.Round(archer.y, 2)));
         Assert.True(spawner.spawn);
         Assert.StartsWith("refused", Do("click Castle/Spot1"));
         Assert.False(player.Find("Castle/AddArcher").activeSelf);

@@ -133,12 +133,10 @@ public class RuleTests : Play
         PlayerPrefs.SetInt("coins", 10);
         Start();
         const string prep = "MainMenuCanvas/PrepPanel/";
-        Ok("click MainMenuCanvas/MenuPanel/Play", "click " + MapPrep, "click " + prep + "Wall");
+        Ok("click MainMenuCanvas/MenuPanel/Play", "click " + Map + "Prep", "click " + prep + "Wall");
         foreach (string upgrade in new[] { "SpeedAtack", "Exp", "Magic", "Archer1" }) Ok("click " + prep + upgrade);
         Assert.Equal((2, 1f, 1f, 1f, 1), (Castle.fortLvl, GameManager.atackSpeed, GameManager.exp, SpellSelect.multiplierCD, Castle.archerCount));
         Assert.Equal("0", Get<Text>(prep + "Coins/Text").text);
         Assert.True(Get<Button>(prep + "Exp").interactable);
     }
-
-    const string MapPrep = Map + "Prep";
 }

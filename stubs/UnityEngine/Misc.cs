@@ -142,7 +142,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Behaviour
     {
-        public Sprite sprite;
         public Material material = new Material { name = "Default" };
     }
 
