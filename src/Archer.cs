@@ -36,7 +36,7 @@ public class Archer : MonoBehaviour
     {
         InitArrowBtns();
         HideArrows();
-        AutoShooting();
+        HideShotModeBtns();
         SetDefaultArrow();
         animator.SetFloat("atackSpeed", GameManager.atackSpeed);
     }
@@ -64,8 +64,6 @@ public class Archer : MonoBehaviour
 
     void Shoot()
     {
-        // Re-read on every shot, so the mode set by the shot-mode buttons is overwritten here.
-        isAutoShot = Options.autoShot;
         if (!isAutoShot)
         {
             targetPos = aim.transform.position;
@@ -108,7 +106,7 @@ public class Archer : MonoBehaviour
                 arrowBtns[j].onClick.AddListener(() => {
                     currentArrow = ws.selectedArrows[ii];
                     HideArrows();
-                   
+                    StartShootingAnim();
                 });
                 j++;
             }
@@ -170,6 +168,7 @@ public class Archer : MonoBehaviour
     public void AutoShooting()
     {
         isAutoShot = true;
+        StartShootingAnim();
         HideShotModeBtns();
     }
 

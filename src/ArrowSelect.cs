@@ -36,10 +36,10 @@ public class ArrowSelect : MonoBehaviour
     void SetAvailableArrows()
     {
         // toggles must have at least as many entries as buttons. Toggles past
-        // availableWeaponsCount stay locked.
+        // availableWeaponsCount stay locked, and so do unticked ones while the quota is ticked.
         for (int i = 0; i < buttons.Length; i++)
         {
-            if (i < GameManager.availableWeaponsCount)
+            if (i < GameManager.availableWeaponsCount && (selectedWeapons[i] || weaponsCount < GameManager.selectedWeaponsCount))
             {
                 toggles[i].interactable = true;
             }

@@ -21,7 +21,7 @@ public class SpellSelect : MonoBehaviour {
     public static float multiplierCD = 1;
 
     /// <summary>
-    /// Casts in this level; LevelOver reads and resets it.
+    /// Casts in this level: reset when the level loads (StopTimers), read by LevelOver.
     /// </summary>
     public static int useCount;
 
@@ -65,8 +65,12 @@ public class SpellSelect : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Readies the spell bar for a level that loads: no cooldowns and no casts yet.
+    /// </summary>
     public void StopTimers()
     {
+        useCount = 0;
         StopAllCoroutines();
         foreach (Button btn in spellBtns)
         {

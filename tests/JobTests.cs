@@ -135,18 +135,31 @@ public class JobTests : Play
     [Fact]
     public void J07_ArcherControls()
     {
+        Ok("click MainMenuCanvas/MenuPanel/Options", "click " + Opt + "Auto", "click " + Opt + "Close");
         StartLevel();
         PlaceArcher();
+        Ok("wait 2.5");
+        Assert.All(Angles("LightArrow(Clone)"), a => Assert.InRange(a, 181, 200));
+        Ok("click " + Archer + "ModeBtn", "click " + Archer + "ManualShot", "tap 960 1070", "wait 1.2");
+        Assert.All(Angles("LightArrow(Clone)"), a => Assert.InRange(a, 150, 179));
+        Ok("click " + Archer + "ModeBtn", "click " + Archer + "AutoShot", "wait 1.2");
+        Assert.All(Angles("LightArrow(Clone)"), a => Assert.InRange(a, 181, 200));
         Ok("click " + Archer + "ArrowsBtn");
         Assert.Equal("arrow_fire", Sprite(Archer + "Arrow1"));
         Assert.False(player.Find(Archer + "Arrow2").activeSelf);
-        Ok("click " + Archer + "Arrow1");
+        Ok("click " + Archer + "Arrow1", "wait 1.2");
         Assert.False(player.Find(Archer + "Arrow1").activeSelf);
-        Do("tap 960 1070", "wait 2.5");
-        Projectile arrow = UnityEngine.Object.FindObjectsOfType<Projectile>().Single();
-        Assert.Equal("FireArrow(Clone)", arrow.name);
-        Assert.True(arrow.GetComponent<Rigidbody2D>().velocity.y > 0);
-        Assert.Equal(30, Enemies()[0].health);
+        Assert.All(Angles("FireArrow(Clone)"), a => Assert.InRange(a, 181, 200));
+    }
+
+    /// <summary>
+    /// The angles of the arrows of this name that are shot and not yet gone; one is shot a second.
+    /// </summary>
+    static float[] Angles(string arrow)
+    {
+        float[] angles = UnityEngine.Object.FindObjectsOfType<Projectile>().Where(p => p.name == arrow).Select(p => p.transform.rotation.eulerAngles.z).ToArray();
+        Assert.NotEmpty(angles);
+        return angles;
     }
 
     [Fact]
@@ -211,7 +224,13 @@ public class JobTests : Play
         Ok("click GameCanvas/VictoryPanel/Ok");
         Assert.True(Shown("MainMenuCanvas/LevelSelectPanel"));
         Assert.Equal("flag_available", Sprite(Map + "Levels/2"));
+        StartLevel();
+        Ok("click " + Hud + "Spells/Freeze");
+        // The casts of a long try, which is then left.
+        SpellSelect.useCount = 300;
+        Ok("click " + Hud + "Pause", "click GameCanvas/PausePanel/Back");
         WinLevel1();
+        Assert.Equal("stars_3", Sprite("GameCanvas/VictoryPanel/StarsImg"));
         Assert.Equal(120, PlayerPrefs.GetInt("coins"));
     }
 
@@ -349,7 +368,9 @@ public class JobTests : Play
         Assert.Equal("2_fire", Sprite(Hud + "ArrowBtn"));
         Ok("click " + panel + "Play");
         Assert.False(Shown("GameCanvas/ArrowSelectPanel"));
-        Ok("click " + Hud + "ArrowBtn", "click " + panel + "Exit");
+        Ok("click " + Hud + "ArrowBtn");
+        Assert.StartsWith("refused", Do("toggle " + panel + "T1"));
+        Ok("click " + panel + "Exit");
         Assert.False(Shown("GameCanvas/ArrowSelectPanel"));
     }
 
