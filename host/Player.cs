@@ -99,7 +99,37 @@ public class Player
             if (cg != null && !cg.interactable) return t.name + " is not interactable";
             if (cg != null && !cg.blocksRaycasts) return t.name + " does not block raycasts";
         }
+        GameObject panel = Cover(go);
+        return panel == null ? null : "covered by " + panel.name;
+    }
+
+    /// <summary>
+    /// The shown panel, taken as full-screen, that takes a press on go, or null: any shown panel
+    /// covers the field, and within one canvas a shown panel covers its earlier siblings and all
+    /// under them.
+    /// </summary>
+    static GameObject Cover(GameObject go)
+    {
+        Transform canvas = CanvasOf(go.transform);
+        foreach (GameObject panel in Engine.all.Where(Shown))
+        {
+            if (canvas == null) return panel;
+            if (CanvasOf(panel.transform) != canvas) continue;
+            for (Transform t = go.transform; t.parent != null; t = t.parent)
+                if (t.parent == panel.transform.parent && Index(t) < Index(panel.transform)) return panel;
+        }
         return null;
+    }
+
+    static bool Shown(GameObject go)
+    {
+        CanvasGroup cg = go.GetComponent<CanvasGroup>();
+        return go.activeInHierarchy && cg != null && cg.alpha > 0 && cg.blocksRaycasts;
+    }
+
+    static int Index(Transform t)
+    {
+        return Children(t.parent).ToList().IndexOf(t.gameObject);
     }
 
     static IEnumerable<GameObject> Children(Transform t)
@@ -149,9 +179,9 @@ public class Player
         if (!hidden) foreach (GameObject child in Children(go.transform)) Print(child, depth + 1, text);
     }
 
-    static bool OnCanvas(Transform t)
+    static Transform CanvasOf(Transform t)
     {
-        return t != null && (t.GetComponent<Canvas>() != null || OnCanvas(t.parent));
+        return t == null || t.GetComponent<Canvas>() != null ? t : CanvasOf(t.parent);
     }
 
     static List<string> Describe(GameObject go)
@@ -167,7 +197,7 @@ public class Player
         if (toggle != null) parts.Add((toggle.isOn ? "on" : "off") + (Refusal(go, toggle) == null ? "" : " (locked)"));
         Slider slider = go.GetComponent<Slider>();
         if (slider != null) parts.Add(string.Format("{0:0.##}/{1:0.##}", slider.value, slider.maxValue) + (Refusal(go, slider) == null ? "" : " (locked)"));
-        if (!OnCanvas(go.transform))
+        if (CanvasOf(go.transform) == null)
         {
             Vector3 p = go.transform.position;
             parts.Add(string.Format("at ({0:0.00}, {1:0.00})", p.x, p.y));

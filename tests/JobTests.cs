@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,16 +10,6 @@ using Xunit;
 public class JobTests : Play
 {
     const string Hud = "GameCanvas/HUD/", Archer = "Castle/Archer(Clone)/", Prep = "MainMenuCanvas/PrepPanel/", Opt = "MainMenuCanvas/OptionsPanel/";
-
-    static string Console(Action play)
-    {
-        TextWriter before = System.Console.Out;
-        var output = new StringWriter();
-        System.Console.SetOut(output);
-        try { play(); }
-        finally { System.Console.SetOut(before); }
-        return output.ToString();
-    }
 
     [Fact]
     public void J01_LevelMap()
@@ -247,6 +236,7 @@ public class JobTests : Play
         Assert.Equal(150, UnityEngine.Object.FindObjectOfType<Castle>().hp);
         Assert.Empty(Enemies());
         Assert.True(Get<Button>("Castle/Spot1").interactable);
+        SpendPoints();
         PlaceArcher();
         Do("wait 40");
         Ok("click GameCanvas/GameOverPanel/Back");
@@ -266,6 +256,7 @@ public class JobTests : Play
         Ok("click GameCanvas/PausePanel/Resume", "wait 1", "click " + Hud + "Pause", "click GameCanvas/PausePanel/Restart");
         Assert.Equal(200, UnityEngine.Object.FindObjectOfType<Castle>().hp);
         Assert.Empty(Enemies());
+        SpendPoints();
         PlaceArcher();
         Ok("click " + Hud + "Pause", "click GameCanvas/PausePanel/Back");
         Assert.True(Shown("MainMenuCanvas/LevelSelectPanel"));
@@ -382,10 +373,13 @@ public class JobTests : Play
             StartLevel();
             PlaceArcher();
             Do("tap 960 1070", "wait 30", "click GameCanvas/GameOverPanel/Retry");
+            SpendPoints();
             PlaceArcher();
             Do("wait 30", "click GameCanvas/GameOverPanel/Retry");
         });
-        Assert.Single(shown.Split('\n'), l => l.StartsWith("ad shown"));
+        // Each Ok of the level-up panel loads an ad, and each loaded ad shows once.
+        Assert.Equal(2, shown.Split('\n').Count(l => l.StartsWith("log: Interstitial ad loaded")));
+        Assert.Equal(2, shown.Split('\n').Count(l => l.StartsWith("ad shown")));
     }
 
     [Fact]

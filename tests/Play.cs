@@ -117,6 +117,19 @@ public abstract class Play : IDisposable
         Ok(string.Format("tap {0} {1}", (world.x + 10) / 20 * 1920, (world.y + 5.625f) / 11.25f * 1080));
     }
 
+    /// <summary>
+    /// What the play prints.
+    /// </summary>
+    protected static string Console(Action play)
+    {
+        TextWriter before = System.Console.Out;
+        var output = new StringWriter();
+        System.Console.SetOut(output);
+        try { play(); }
+        finally { System.Console.SetOut(before); }
+        return output.ToString();
+    }
+
     protected Enemy[] Enemies()
     {
         return UnityEngine.Object.FindObjectsOfType<Enemy>();

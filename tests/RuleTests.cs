@@ -128,6 +128,20 @@ public class RuleTests : Play
     }
 
     [Fact]
+    public void AnAdShowsOnceAndOnlyOnceLoaded()
+    {
+        GameManager gm = Find<GameManager>();
+        string shown = Console(() =>
+        {
+            gm.ShowInterstitial();
+            gm.LoadInterstitial();
+            gm.ShowInterstitial();
+            gm.ShowInterstitial();
+        });
+        Assert.Single(shown.Split('\n'), l => l.StartsWith("ad shown"));
+    }
+
+    [Fact]
     public void PreparationsBuyOnlyWhatTheCoinsPayFor()
     {
         PlayerPrefs.SetInt("coins", 10);

@@ -103,6 +103,8 @@ namespace UnityEngine
             if (!begun) clips.Where(c => c.parameter == null).ToList().ForEach(c => c.playing = true);
             begun = true;
             if (!enabled) return;
+            // One state at a time: while a trigger clip plays, the bool loops wait.
+            bool triggered = clips.Any(c => c.playing);
             foreach (AnimatorClip clip in clips)
             {
                 if (clip.clear) SetField(clip.field, false);
@@ -110,7 +112,7 @@ namespace UnityEngine
                 bool on = false;
                 bool looping = clip.parameter != null && bools.TryGetValue(clip.parameter, out on);
                 if (looping && !on) clip.played = 0;
-                if (!(looping ? on : clip.playing)) continue;
+                if (!(looping ? on && !triggered : clip.playing)) continue;
                 clip.played += dt * speed * (clip.speedParameter != null && floats.TryGetValue(clip.speedParameter, out float f) ? f : 1);
                 if (clip.played < clip.length) continue;
                 clip.played = looping ? clip.played - clip.length : 0;
