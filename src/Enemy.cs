@@ -194,8 +194,7 @@ public class Enemy : MonoBehaviour
         if (!slowedDown)
         {
             slowedDown = true;
-            // A frozen enemy keeps zero speed; UnFreeze later restores full speed, not the slowed
-            // one.
+            // A frozen enemy keeps zero speed; UnFreeze later restores the slowed one.
             if (!isFrozen) { rb.velocity = new Vector2(0.5f, 0); }
             GetComponent<SpriteRenderer>().material = slow_material;
 
@@ -204,8 +203,9 @@ public class Enemy : MonoBehaviour
                 Hurt(dmg);
                 yield return new WaitForSeconds(1);
             }
-            // Speed is restored to 1 even if a freeze or fort hit stopped the enemy meanwhile.
-            rb.velocity = new Vector2(1, 0);
+            // Full speed comes back only to a walking enemy: a frozen one waits for UnFreeze, and
+            // one at the fort stays there.
+            if (!isFrozen && target == null) { rb.velocity = new Vector2(1, 0); }
             GetComponent<SpriteRenderer>().material = material_before;
             slowedDown = false;
         }
@@ -247,7 +247,9 @@ public class Enemy : MonoBehaviour
 
     void UnFreeze()
     {
-        rb.velocity = new Vector2(1, 0);
+        // A slowed enemy walks on at the slowed speed; one at the fort or dying stays where it is.
+        float speed = slowedDown ? 0.5f : 1;
+        rb.velocity = new Vector2(target != null || health <= 0 ? 0 : speed, 0);
         animator.speed = 1;
         freezeTimer = 0;
         isFrozen = false;

@@ -173,7 +173,11 @@ public class JobTests : Play
         Do("wait 0.3");
         Assert.True(waveHp.value <= 20);
         Assert.Equal(3, SpellSelect.useCount);
-        Do("wait 2.8");
+        // The frozen enemy that the fireball killed dies where it stands.
+        float x = enemy.transform.position.x;
+        Do("wait 0.1");
+        Assert.Equal(x, enemy.transform.position.x);
+        Do("wait 2.7");
         Assert.StartsWith("refused", Do("click " + Hud + "Spells/Lighting"));
         Do("wait 0.4");
         Ok("click " + Hud + "Spells/Lighting");
