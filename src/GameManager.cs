@@ -222,11 +222,11 @@ public class GameManager : MonoBehaviour {
         // level.
         castle.RestartComponent();
         prepPanel.GetComponent<Preparations>().SetActiveOptions();
+        // Time is unpaused before LoadLevel, whose level-up panel pauses the game until the points
+        // are spent.
+        UnPasue();
         LoadLevel();
         ShowGameOver(false);
-        // Time is unpaused last, because LoadLevel opens the level-up panel, which pauses the
-        // game.
-        UnPasue();
     }
 
     /// <summary>
@@ -548,10 +548,15 @@ public class GameManager : MonoBehaviour {
 
     /// <summary>
     /// A new interstitial is made for each load, because one that has been shown cannot be shown
-    /// again.
+    /// again; the one before it is released first.
     /// </summary>
     public void LoadInterstitial()
     {
+        if (fan != null)
+        {
+            fan.Dispose();
+        }
+
         // Create the interstitial unit with a placement ID (generate your own on the Facebook app settings).
         // Use different ID for each ad placement in your game.
         fan = new InterstitialAd("YOUR_PLACEMENT_ID");

@@ -11,7 +11,8 @@ using UnityEngine.Networking;
 public class Preparations : MonoBehaviour {
 
 	/// <summary>
-	/// Prices in coins. Only "wall1" is ever read, so every wall upgrade costs 10.
+	/// Prices in coins. A wall upgrade costs the price of the fort level it raises, "wall1" for the
+	/// first.
 	/// </summary>
 	Dictionary<string,int> upgradesCost = new Dictionary<string, int>{
 		{"wall1",10},
@@ -49,7 +50,7 @@ public class Preparations : MonoBehaviour {
 	{
 		int cost;
 		// A missing key leaves cost at 0, which makes the upgrade free.
-		upgradesCost.TryGetValue("wall1",out cost);
+		upgradesCost.TryGetValue("wall"+Castle.fortLvl,out cost);
 		if(GameManager.coins >= cost)
 		{
 			// Level is raised before SetCastleHP so the castle recomputes HP for the new level.
