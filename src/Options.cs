@@ -1,10 +1,5 @@
-using System.Security.Cryptography;
-using System.Runtime.Serialization.Formatters.Binary;
-using System.Security.AccessControl;
 using UnityEngine;
-using System.Security.Authentication.ExtendedProtection;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 
 
 public class Options : MonoBehaviour {

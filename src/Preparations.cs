@@ -1,12 +1,6 @@
-using System.Security.Cryptography;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
-using System.Security.AccessControl;
 using UnityEngine;
-using System.Security.Authentication.ExtendedProtection;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
-using UnityEngine.Networking;
 
 public class Preparations : MonoBehaviour {
 

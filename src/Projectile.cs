@@ -1,10 +1,4 @@
-using System;
-using System.Security.Cryptography;
-using System.Runtime.Serialization.Formatters.Binary;
-using System.Security.AccessControl;
 using UnityEngine;
-using System.Security.Authentication.ExtendedProtection;
-using Object = UnityEngine.Object;
 
 public class Projectile : MonoBehaviour {
 	

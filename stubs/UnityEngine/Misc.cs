@@ -283,17 +283,3 @@ namespace UnityEngine
         }
     }
 }
-
-namespace UnityEngine.SceneManagement
-{
-    public static class SceneManager
-    {
-    }
-}
-
-namespace UnityEngine.Networking
-{
-    public class UnityWebRequest
-    {
-    }
-}
