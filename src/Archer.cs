@@ -74,7 +74,7 @@ public class Archer : MonoBehaviour
         }
         Vector3 relativePos = (targetPos - arrowSpawn.transform.position).normalized;
         Quaternion rotation = Quaternion.Euler(0, 0, 180);
-        GameObject tmpArrow = Instantiate(ws.arrowPrefabs[currentArrow], arrowSpawn.transform.position, rotation) as GameObject;
+        GameObject tmpArrow = Instantiate(ws.arrowPrefabs[currentArrow], arrowSpawn.transform.position, rotation);
         // The x speed is scaled more than y. Direction (0.6, 0.8) gives velocity (90, 80).
         tmpArrow.GetComponent<Rigidbody2D>().velocity = new Vector2(relativePos.x * 150, relativePos.y * 100);
         LevelUp lu = FindObjectOfType<LevelUp>();

@@ -28,7 +28,7 @@ public class Bomber : MonoBehaviour
 
     void Detonate()
     {
-        GameObject exp = Instantiate(explosion, transform.position, Quaternion.identity) as GameObject;
+        GameObject exp = Instantiate(explosion, transform.position, Quaternion.identity);
         // The explosion deals the Enemy's hit damage, and it exists for 0.26 s.
         exp.GetComponent<Explosion>().damage = GetComponent<Enemy>().hitDmg;
         Destroy(exp, 0.26f);

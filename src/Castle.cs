@@ -149,7 +149,7 @@ public class Castle : MonoBehaviour
 
         Vector3 pos = archerSpots[spot].transform.position;
         pos += new Vector3(-0.7f, 0.5f, 0);
-        GameObject go = Instantiate(archer, pos, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(archer, pos, Quaternion.identity);
         go.transform.SetParent(transform, true);
 
         // Removing the spot keeps ActiveSpots from re-enabling an occupied spot.
@@ -181,7 +181,7 @@ public class Castle : MonoBehaviour
     //fortCastle
     public void HurtFort(int dmg)
     {
-        GameObject go = Instantiate(hitPrefab, GetComponent<Collider2D>().transform.position, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(hitPrefab, GetComponent<Collider2D>().transform.position, Quaternion.identity);
         Destroy(go, 0.3f);
 
         hp -= dmg;

@@ -123,11 +123,9 @@ public class Enemy : MonoBehaviour
         if (col.gameObject.tag.Contains("proj") && health > 0)
         {
             Projectile proj = col.gameObject.GetComponent<Projectile>();
-            string projName = col.gameObject.name;
-            string noClonePhrase = "Arrow(Clone)";
             // Strips the shared suffix, leaving the arrow type, e.g. "FireArrow(Clone)" becomes
             // "Fire".
-            projName = projName.Replace(noClonePhrase, string.Empty);
+            string projName = col.gameObject.name.Replace("Arrow(Clone)", string.Empty);
 
             HurtOrPerodicalDmg(proj.damage, proj.perodicDamage, projName);
             InitBloodSplash(col.gameObject.transform.position);
@@ -279,7 +277,7 @@ public class Enemy : MonoBehaviour
     void InitBloodSplash(Vector3 pos)
     {
         pos += new Vector3(-2f, 0, 0);
-        GameObject go = Instantiate(bloodSplash, GetComponent<Collider2D>().bounds.center, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(bloodSplash, GetComponent<Collider2D>().bounds.center, Quaternion.identity);
         go.transform.localScale = transform.localScale;
         Destroy(go, 0.5f);
     }

@@ -139,7 +139,7 @@ public class EnemySpawner : MonoBehaviour
 
                 randY = Random.Range(col2d.bounds.center.y, col2d.bounds.max.y);
                 Vector3 pos = new Vector3(col2d.bounds.center.x, randY, 1);
-                GameObject go = Instantiate(ets[i].gameObject, pos, Quaternion.identity) as GameObject;
+                Instantiate(ets[i].gameObject, pos, Quaternion.identity);
 
                 float randTime = Random.Range(-0.5f, 0.5f);
                 // Each spawn waits 1.5 to 2.5 seconds.

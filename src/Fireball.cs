@@ -38,7 +38,7 @@ public class Fireball : MonoBehaviour
         // Explodes once the touched collider's center is above the fireball.
         if (col.gameObject.GetComponent<Collider2D>().bounds.center.y > transform.position.y)
         {
-            GameObject go = Instantiate(explosion, transform.position, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(explosion, transform.position, Quaternion.identity);
 
             go.GetComponent<Explosion>().damage = dmg;
             Destroy(go, 0.26f);

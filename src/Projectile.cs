@@ -8,7 +8,7 @@ public class Projectile : MonoBehaviour {
 	void  Start (){}
 	void  Update (){
 		// Arrows without a Rigidbody2D keep their current rotation.
-		if(GetComponent<Rigidbody2D>()|| GetComponent<Rigidbody2D>() != null)
+		if(GetComponent<Rigidbody2D>() != null)
 		{
 			Vector3 direction = GetComponent<Rigidbody2D>().velocity;
 			// Atan2 gives the flight angle about the z axis, e.g. velocity (1, 1) gives 45
