@@ -31,11 +31,11 @@ public class LevelSelector : MonoBehaviour {
         if (PlayerPrefsX.GetBool("firstTime", true))
         {
             //init array and save the levels to PlayerPrefsX
-            levelsArray = new int[] {5,-1,-1,-1,-1,
-                                     7,-1,-1,-1,-1,
-                                     -1,7,-1,-1,-1,
-                                     -1,-1,7,-1,-1,
-                                     -1,-1,-1,7  };
+            levelsArray = new int[] {AVAILABLE,LOCKED,LOCKED,LOCKED,LOCKED,
+                                     BOSS,LOCKED,LOCKED,LOCKED,LOCKED,
+                                     LOCKED,BOSS,LOCKED,LOCKED,LOCKED,
+                                     LOCKED,LOCKED,BOSS,LOCKED,LOCKED,
+                                     LOCKED,LOCKED,LOCKED,BOSS  };
             PlayerPrefsX.SetBool("firstTime", false);
             PlayerPrefsX.SetIntArray("levels", levelsArray);
         }
@@ -134,9 +134,9 @@ public class LevelSelector : MonoBehaviour {
     /// </summary>
     void SetFlagInteractable(int lvl)
     {
-        //If the current level is in -1 < x < 7
-        //or (current is 7 and the level before it is greater than -1 and less than 5)
-        if ( ((levelsArray[lvl] > -1) && (levelsArray[lvl] < 7)) || (levelsArray[lvl] == 7 && (levelsArray[lvl - 1] > -1) && (levelsArray[lvl - 1] < 5)) )
+        //If the current level is in LOCKED < x < BOSS
+        //or (current is BOSS and the level before it is greater than LOCKED and less than AVAILABLE)
+        if ( ((levelsArray[lvl] > LOCKED) && (levelsArray[lvl] < BOSS)) || (levelsArray[lvl] == BOSS && (levelsArray[lvl - 1] > LOCKED) && (levelsArray[lvl - 1] < AVAILABLE)) )
         {
             levels.GetChild(lvl).GetComponent<Button>().interactable = true;
         }
@@ -176,7 +176,7 @@ public class LevelSelector : MonoBehaviour {
     public bool CanEarnCoins()
     {
         Debug.Log("ASdadd: " + levelsArray[selectedLvl]);
-        if ( (levelsArray[selectedLvl] > -1) && (levelsArray[selectedLvl] < AVAILABLE))
+        if ( (levelsArray[selectedLvl] > LOCKED) && (levelsArray[selectedLvl] < AVAILABLE))
         {
             return false;
         }
