@@ -116,7 +116,7 @@ public class ArrowSelect : MonoBehaviour
     public void Exit()
     {
         FindObjectOfType<Aim>().enabled = true;
-        GameManager.UnPasue();
+        GameManager.UnPause();
         cg.alpha = 0;
         cg.interactable = false;
         cg.blocksRaycasts = false;

@@ -11,8 +11,8 @@ public class EnemySpawner : MonoBehaviour
 {
     private Collider2D col2d;
     private float waveHealth;
-    private float timeBeetwenWaves = 3;
-    private float timeBeetwenSpawn = 2;
+    private float timeBetweenWaves = 3;
+    private float timeBetweenSpawn = 2;
 
     private int enemyCounter;
     private int waveCounter;
@@ -93,7 +93,7 @@ public class EnemySpawner : MonoBehaviour
     IEnumerator SpawnWaves()
     {
         StartCoroutine(SpawnWave());
-        yield return new WaitForSeconds(timeBeetwenSpawn);
+        yield return new WaitForSeconds(timeBetweenSpawn);
     }
 
     IEnumerator SpawnWave()
@@ -114,21 +114,21 @@ public class EnemySpawner : MonoBehaviour
 
         for (int i = 0; i < wave.Count; ++i)
         {
-            int temp_i = 0;
+            int enemyCount = 0;
 
-            List<Enemy> ets;
+            List<Enemy> enemyTypes;
             if (wave[i] > 10)
             {
-                temp_i = wave[i] - 10;
-                ets = bosses;
+                enemyCount = wave[i] - 10;
+                enemyTypes = bosses;
             }
             else
             {
-                temp_i = wave[i];
-                ets = enemies;
+                enemyCount = wave[i];
+                enemyTypes = enemies;
             }
 
-            for (int j = 0; j < temp_i; ++j)
+            for (int j = 0; j < enemyCount; ++j)
             {
                 // A zero count already skips the loop; a zero entry then adds no delay before the
                 // next type.
@@ -139,17 +139,17 @@ public class EnemySpawner : MonoBehaviour
 
                 randY = Random.Range(col2d.bounds.center.y, col2d.bounds.max.y);
                 Vector3 pos = new Vector3(col2d.bounds.center.x, randY, 1);
-                Instantiate(ets[i].gameObject, pos, Quaternion.identity);
+                Instantiate(enemyTypes[i].gameObject, pos, Quaternion.identity);
 
                 float randTime = Random.Range(-0.5f, 0.5f);
                 // Each spawn waits 1.5 to 2.5 seconds.
-                yield return new WaitForSeconds(timeBeetwenSpawn + randTime);
+                yield return new WaitForSeconds(timeBetweenSpawn + randTime);
             }
 
             if (wave[i] == 0)
                 yield return new WaitForSeconds(0);
             else
-                yield return new WaitForSeconds(timeBeetwenWaves);
+                yield return new WaitForSeconds(timeBetweenWaves);
         }
     }
 
@@ -166,7 +166,7 @@ public class EnemySpawner : MonoBehaviour
         enemiesPerWave = 0;
         spawn = false;
         waveText.transform.parent.gameObject.SetActive(false);
-        GameManager.Pasue();
+        GameManager.Pause();
     }
 
     IEnumerator WaveText()

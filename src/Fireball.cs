@@ -48,10 +48,10 @@ public class Fireball : MonoBehaviour
 
     void UpgradeFireball()
     {
-        float fl = FindObjectOfType<LevelUp>().spellsDmg[1];
-        dmg += fl;
+        float lvl = FindObjectOfType<LevelUp>().spellsDmg[1];
+        dmg += lvl;
         // Each damage point shortens the shared cooldown by a third of a second, e.g. +6 damage
         // gives −2 s.
-        cd -= fl / 3;
+        cd -= lvl / 3;
     }
 }

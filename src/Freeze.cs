@@ -49,8 +49,8 @@ public class Freeze : MonoBehaviour
 
     void UpgradeFreeze()
     {
-        float fl = FindObjectOfType<LevelUp>().spellsDmg[0];
+        float lvl = FindObjectOfType<LevelUp>().spellsDmg[0];
         // Spell level shortens the cooldown only; e.g. 3 points take 1 second off.
-        cd -= fl / 3;
+        cd -= lvl / 3;
     }
 }

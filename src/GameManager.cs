@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class GameManager : MonoBehaviour {
 
-    private InterstitialAd fan;
+    private InterstitialAd interstitialAd;
     private bool isLoaded;
     private bool isGameOver;
 
@@ -65,12 +65,12 @@ public class GameManager : MonoBehaviour {
     public GameObject LvlupPanel;
 
     /// <summary>
-    /// Pasue panel
+    /// Pause panel
     /// </summary>
     public GameObject pausePanel;
 
     /// <summary>
-    /// Opitons panel
+    /// Options panel
     /// </summary>
     public GameObject opitonsPanel;
 
@@ -224,7 +224,7 @@ public class GameManager : MonoBehaviour {
         prepPanel.GetComponent<Preparations>().SetActiveOptions();
         // Time is unpaused before LoadLevel, whose level-up panel pauses the game until the points
         // are spent.
-        UnPasue();
+        UnPause();
         LoadLevel();
         ShowGameOver(false);
     }
@@ -243,12 +243,12 @@ public class GameManager : MonoBehaviour {
    /// Pausing sets Time.timeScale to zero, which stops every time-scaled update across the whole
    /// game.
    /// </summary>
-   public static void Pasue()
+   public static void Pause()
     {
         Time.timeScale = 0;
     }
 
-    public static void UnPasue()
+    public static void UnPause()
     {
         Time.timeScale = 1;
     }
@@ -406,12 +406,12 @@ public class GameManager : MonoBehaviour {
         if (show)
         {
             cg.alpha = 1;
-            Pasue();
+            Pause();
         }
         else
         {
             cg.alpha = 0;
-            UnPasue();
+            UnPause();
         }
         cg.interactable = show;
         cg.blocksRaycasts = show;
@@ -423,12 +423,12 @@ public class GameManager : MonoBehaviour {
         if (show)
         {
             cg.alpha = 1;
-            Pasue();
+            Pause();
         }
         else
         {
             cg.alpha = 0;
-            UnPasue();
+            UnPause();
         }
         cg.interactable = show;
         cg.blocksRaycasts = show;
@@ -440,12 +440,12 @@ public class GameManager : MonoBehaviour {
         if (show)
         {
             cg.alpha = 1;
-            Pasue();
+            Pause();
         }
         else
         {
             cg.alpha = 0;
-            UnPasue();
+            UnPause();
         }
         cg.interactable = show;
         cg.blocksRaycasts = show;
@@ -486,14 +486,14 @@ public class GameManager : MonoBehaviour {
             cg.interactable = true;
             cg.blocksRaycasts = true;
             PlayerPrefsX.SetBool(ARCHER_PANEL_SHOW, false);
-            Pasue();
+            Pause();
         }
         else
         {
             cg.alpha = 0;
             cg.interactable = false;
             cg.blocksRaycasts = false;
-            UnPasue();
+            UnPause();
         }
     }
 
@@ -506,14 +506,14 @@ public class GameManager : MonoBehaviour {
                 cg.interactable = true;
                 cg.blocksRaycasts = true;
                 PlayerPrefsX.SetBool(LVL_UP_PANEL_SHOW, false);
-                Pasue();
+                Pause();
             }
             else
             {
                 cg.alpha = 0;
                 cg.interactable = false;
                 cg.blocksRaycasts = false;
-                UnPasue();
+                UnPause();
             }
         
     }
@@ -527,14 +527,14 @@ public class GameManager : MonoBehaviour {
             cg.interactable = true;
             cg.blocksRaycasts = true;
             PlayerPrefsX.SetBool(DRAG_PANEL_SHOW, false);
-            Pasue();
+            Pause();
         }
         else
         {
             cg.alpha = 0;
             cg.interactable = false;
             cg.blocksRaycasts = false;
-            UnPasue();
+            UnPause();
         }
     }
 
@@ -552,41 +552,41 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public void LoadInterstitial()
     {
-        if (fan != null)
+        if (interstitialAd != null)
         {
-            fan.Dispose();
+            interstitialAd.Dispose();
         }
 
         // Create the interstitial unit with a placement ID (generate your own on the Facebook app settings).
         // Use different ID for each ad placement in your game.
-        fan = new InterstitialAd("YOUR_PLACEMENT_ID");
+        interstitialAd = new InterstitialAd("YOUR_PLACEMENT_ID");
 
         // Set delegates to get notified on changes or when the user interacts with the ad.
-        fan.Register(gameObject);
+        interstitialAd.Register(gameObject);
 
         // Only a successful load sets isLoaded; a failed load leaves it false, so ShowInterstitial
         // does nothing.
-        fan.InterstitialAdDidLoad = (delegate ()
+        interstitialAd.InterstitialAdDidLoad = (delegate ()
         {
             Debug.Log("Interstitial ad loaded.");
             isLoaded = true;
         });
 
-        fan.InterstitialAdDidFailWithError = (delegate (string error)
+        interstitialAd.InterstitialAdDidFailWithError = (delegate (string error)
         {
             Debug.Log("Interstitial ad failed to load with error: " + error);
         });
-        fan.InterstitialAdWillLogImpression = (delegate ()
+        interstitialAd.InterstitialAdWillLogImpression = (delegate ()
         {
             Debug.Log("Interstitial ad logged impression.");
         });
-        fan.InterstitialAdDidClick = (delegate ()
+        interstitialAd.InterstitialAdDidClick = (delegate ()
         {
             Debug.Log("Interstitial ad clicked.");
         });
 
         // Initiate a request to load an ad.
-        fan.LoadAd();
+        interstitialAd.LoadAd();
     }
 
     /// <summary>
@@ -598,7 +598,7 @@ public class GameManager : MonoBehaviour {
         {
 
             // Call Show to display the loaded interstitial ad.
-            fan.Show();
+            interstitialAd.Show();
 
             // Once you call Show, the loaded instance can no longer be used.
             // An object can only be shown once, after it has loaded. For each ad you show to the user, you need to request a new ad.
@@ -615,9 +615,9 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     void OnDestroy()
     {
-        if (fan != null)
+        if (interstitialAd != null)
         {
-            fan.Dispose();
+            interstitialAd.Dispose();
         }
         Debug.Log("InterstitialAdTest was destroyed!");
     }

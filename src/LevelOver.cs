@@ -50,15 +50,15 @@ public class LevelOver : MonoBehaviour {
         Castle cs = FindObjectOfType<Castle>();
         int monstersKilled = GameManager.score;
 
-        int minPointsNeeeded = ((int)cs.hpSlider.maxValue) * 25;
+        int minPointsNeeded = ((int)cs.hpSlider.maxValue) * 25;
 
-        int threeStars = monstersKilled + minPointsNeeeded;
+        int threeStars = monstersKilled + minPointsNeeded;
         int steps = threeStars / 3;
 
         int hitPoints = ((int)cs.hp * 25);
         // Each spell use costs a tenth of the score, rounded down by integer division.
-        int spellDecreasion = SpellSelect.useCount * (monstersKilled/10);
-        int playerScore = hitPoints - spellDecreasion;
+        int spellDecrease = SpellSelect.useCount * (monstersKilled/10);
+        int playerScore = hitPoints - spellDecrease;
       
         if(playerScore < steps)
         {
